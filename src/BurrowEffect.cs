@@ -110,7 +110,6 @@ public class BurrowEffect : MonoBehaviour
         currentPrefab.transform.rotation = defaultRotation;
         currentPrefab.transform.localScale = new Vector3(0.8f, 0.05f, 0.8f);
         Destroy(particleInstance);
-        // Throws if nothing has subscribed to endBurrow.
         endBurrow.Invoke();
         StopCoroutine("Burrowing");
     }

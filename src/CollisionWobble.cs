@@ -29,7 +29,7 @@ public class CollisionWobble : MonoBehaviour
 
     private void OnCollisionEnter(Collision collision)
     {
-        
+        StartCoroutine("Wobbling");
     }
 
     System.Collections.IEnumerator Wobbling()

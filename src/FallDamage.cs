@@ -13,8 +13,7 @@ public class FallDamage : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // Needs an object named "MixedTether" with a TetherManager in the scene, or Start throws.
-        tetherManager = GameObject.Find("MixedTether").GetComponent<TetherManager>();
+        tetherManager = TetherManager.Instance;
         thisRb = GetComponent<Rigidbody>();
     }
 

@@ -37,7 +37,7 @@ public class FlattenOnCollision : MonoBehaviour
     {
         playerRb = GameObject.Find("Player").GetComponent<Rigidbody>();
         parent = playerRb.gameObject.transform.Find("Model").gameObject;
-        tetherManager = GameObject.Find("SpringTether").GetComponent<TetherManager>();
+        tetherManager = TetherManager.Instance;
         
         audioManager = FindObjectOfType<AudioManager>().GetComponent<AudioManager>();
         squischSFX = GameObject.Find("PlayerCollision").GetComponent<AudioSource>();

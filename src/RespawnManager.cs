@@ -15,6 +15,7 @@ public class RespawnManager : MonoBehaviour
     private CheckPoint StartCheckPoint; // First Checkpoint
     
     private GameObject Player;  // Stores the Player
+    private bool TDown;
     private Dictionary<GameObject, CheckPoint> RespawnTargets = new Dictionary<GameObject, CheckPoint>(); // Ties Each object to a specific respawn checkpoint
     
     public UnityEvent RespawnEvent;
@@ -43,6 +44,7 @@ public class RespawnManager : MonoBehaviour
         Player = GameObject.Find("Player");
         // Add throws if the player was already registered before this Start ran.
         RespawnTargets.Add(Player, StartCheckPoint);
+        BurrowEffect.endBurrow += RespawnPlayer;
     }
 
     private void FixedUpdate()
@@ -50,14 +52,26 @@ public class RespawnManager : MonoBehaviour
         CheckPoint checkpoint;
         // If the player is not in the map, checkpoint is null and the next line throws.
         RespawnTargets.TryGetValue(Player, out checkpoint);
-        // Holding T on a checkpoint the player is not standing on sends the player back every
-        // physics step the key stays down.
-        if (Input.GetKey(KeyCode.T) && !checkpoint.Occupied)
+        // The T key must be released before another respawn can start.
+        if (!Input.GetKey(KeyCode.T) && TDown)
         {
+            TDown = false;
+        }
+
+        // T away from the checkpoint sinks the player; Respawn follows when the burrow ends.
+        if (Input.GetKey(KeyCode.T) && !TDown && !checkpoint.Occupied && !respawning)
+        {
+            TDown = true;
             // Stops the checkpoint from reading the same T press as a sphere reset.
             checkpoint.IgnoreInput = true;
-            Respawn(Player);
+            respawning = true;
+            BurrowEffect.playBurrow();
         }
+    }
+
+    void RespawnPlayer()
+    {
+        Respawn(Player);
     }
 
     /// <summary>

@@ -44,8 +44,7 @@ public class RotateBat : MonoBehaviour {
 
     void Update()
     {
-        // Only aroundRotationAxis rotates in Update; in atRandom mode the chosen axis is stored
-        // but RotateAroundAxis is never called from here.
+        // aroundRotationAxis turns about rotationAxis; atRandom turns about the axis chosen below.
         if (thisRotates == howRotate.aroundRotationAxis)
         {
             Rotate();
@@ -58,6 +57,8 @@ public class RotateBat : MonoBehaviour {
 
         if (thisRotates == howRotate.atRandom)
         {
+            RotateAroundAxis();
+
             // The timer is reset by hand after each axis change so it can fire again after the
             // next interval.
             timer.Timer(interval);

@@ -74,7 +74,7 @@ public class SphereSFXManager : MonoBehaviour
             {
                 // The integer Random.Range excludes its upper bound, so this picks one of the 5
                 // consecutive enum values starting at the first idle clip.
-                AudioManager.SFX SpeedSFX = (AudioManager.SFX)Random.Range((int)AudioManager.SFX.Kaktini_SphereIdle_1, (int)AudioManager.SFX.Kaktini_SphereIdle_1 + 5);
+                AudioManager.SFX SpeedSFX = (AudioManager.SFX)Random.Range((int)AudioManager.SFX.Kaktini_Idle_Sneeze_1, (int)AudioManager.SFX.Kaktini_Idle_Sneeze_1 + 5);
                 if (!SphereSFX.isPlaying)
                 {
                     audioManager.playAudio(SphereSFX, SpeedSFX, 1);
@@ -84,7 +84,7 @@ public class SphereSFXManager : MonoBehaviour
             {
                 // Picks one of 7 consecutive roll clips, so the enum must keep these values
                 // contiguous.
-                AudioManager.SFX SpeedSFX = (AudioManager.SFX)Random.Range((int)AudioManager.SFX.Kaktini_SphereRoll_1, (int)AudioManager.SFX.Kaktini_SphereRoll_1 + 7);
+                AudioManager.SFX SpeedSFX = (AudioManager.SFX)Random.Range((int)AudioManager.SFX.Kaktini_FastSpeed_1, (int)AudioManager.SFX.Kaktini_FastSpeed_1 + 7);
 
                 if (!SphereSFX.isPlaying)
                 {
@@ -101,11 +101,11 @@ public class SphereSFXManager : MonoBehaviour
         // ones.
         if (kickForce > 500)
         {
-            KickSFX = (AudioManager.SFX)Random.Range((int)AudioManager.SFX.Kaktini_KickedHard_1, (int)AudioManager.SFX.Kaktini_KickedHard_1 + 3);
+            KickSFX = (AudioManager.SFX)Random.Range((int)AudioManager.SFX.Kaktini_OnKick_1, (int)AudioManager.SFX.Kaktini_OnKick_1 + 3);
         }
         else
         {
-            KickSFX = (AudioManager.SFX)Random.Range((int)AudioManager.SFX.Kaktini_KickedLight_1, (int)AudioManager.SFX.Kaktini_KickedLight_1 + 3);
+            KickSFX = (AudioManager.SFX)Random.Range((int)AudioManager.SFX.Kaktini_Complain_1, (int)AudioManager.SFX.Kaktini_Complain_1 + 3);
         }
 
 
@@ -126,7 +126,7 @@ public class SphereSFXManager : MonoBehaviour
 
         if (overlapAmount != 0)
         {
-            AudioManager.SFX KickSFX = (AudioManager.SFX)Random.Range((int)AudioManager.SFX.Kaktini_KickFailed_1, (int)AudioManager.SFX.Kaktini_KickFailed_1 + 3);
+            AudioManager.SFX KickSFX = (AudioManager.SFX)Random.Range((int)AudioManager.SFX.Kaktini_Laugh_1, (int)AudioManager.SFX.Kaktini_Laugh_1 + 3);
             if (!SphereSFX.isPlaying)
             {
                 audioManager.playAudio(SphereSFX, KickSFX, 1);
@@ -140,7 +140,7 @@ public class SphereSFXManager : MonoBehaviour
         {
             if (thisRb.velocity.magnitude >= playerKnockback.minImpactVelocity)
             {
-                AudioManager.SFX KnockbackSFX = (AudioManager.SFX)Random.Range((int)AudioManager.SFX.Kaktini_KnockBack_1, (int)AudioManager.SFX.Kaktini_KnockBack_1 + 4);
+                AudioManager.SFX KnockbackSFX = (AudioManager.SFX)Random.Range((int)AudioManager.SFX.Kaktini_Collision_1, (int)AudioManager.SFX.Kaktini_Collision_1 + 4);
                 if (!SphereSFX.isPlaying)
                 {
                     audioManager.playAudio(SphereSFX, KnockbackSFX, 1);

@@ -1,0 +1,92 @@
+// Stand-in for the Unity packages the scripts use: UnityEvent, uGUI's Button and Image, TextMeshPro's
+// text and dropdown, the render pipeline's Volume, and SceneManager, which records the scene asked for.
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Events;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    public class UnityEvent
+    {
+        readonly List<UnityAction> listeners = new List<UnityAction>();
+
+        public void AddListener(UnityAction call) => listeners.Add(call);
+        public void RemoveListener(UnityAction call) => listeners.Remove(call);
+
+        public void Invoke()
+        {
+            foreach (UnityAction call in listeners.ToArray())
+            {
+                call();
+            }
+        }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public class Button : Behaviour
+    {
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+
+        public class ButtonClickedEvent : UnityEvent { }
+    }
+
+    public class Image : Behaviour
+    {
+        public Color color = Color.white;
+    }
+}
+
+namespace UnityEngine.SceneManagement
+{
+    public struct Scene
+    {
+        public int buildIndex { get; internal set; }
+    }
+
+    public static class SceneManager
+    {
+        static int activeIndex;
+
+        internal static void Reset() => activeIndex = 0;
+
+        public static void LoadScene(int sceneBuildIndex) => activeIndex = sceneBuildIndex;
+        public static Scene GetActiveScene() => new Scene { buildIndex = activeIndex };
+    }
+}
+
+namespace UnityEngine.Rendering
+{
+    public class VolumeComponent
+    {
+        public bool active = true;
+    }
+
+    public class VolumeProfile : Object
+    {
+        public List<VolumeComponent> components = new List<VolumeComponent>();
+    }
+
+    public class Volume : Behaviour
+    {
+        public VolumeProfile profile;
+    }
+}
+
+namespace TMPro
+{
+    public class TMP_Text : Behaviour
+    {
+        public string text = "";
+    }
+
+    public class TextMeshProUGUI : TMP_Text { }
+
+    public class TMP_Dropdown : Behaviour
+    {
+        public int value;
+    }
+}
