@@ -288,8 +288,6 @@ namespace UnityEngine
         internal static void AddInvoke(MonoBehaviour owner, string methodName, float time, float rate) =>
             invokes.Add(new InvokeEntry { owner = owner, methodName = methodName, due = Time.time + time, rate = rate });
 
-        internal static void CancelInvokes(MonoBehaviour owner) => invokes.RemoveAll(i => i.owner == (object)owner);
-
         static void RunInvokes()
         {
             foreach (InvokeEntry entry in invokes.ToArray())
@@ -498,7 +496,6 @@ namespace UnityEngine
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float time { get; private set; }
         public static float timeScale { get; set; } = 1f;
-        public static float unscaledDeltaTime { get; private set; }
         public static int frameCount { get; private set; }
 
         internal static void Reset()
@@ -508,14 +505,12 @@ namespace UnityEngine
             fixedDeltaTime = 0.02f;
             time = 0f;
             timeScale = 1f;
-            unscaledDeltaTime = 0f;
             frameCount = 0;
         }
 
         internal static void BeginFrame(float unscaled)
         {
             frameCount++;
-            unscaledDeltaTime = unscaled;
             frameDelta = unscaled * timeScale;
             time += frameDelta;
         }
@@ -570,7 +565,6 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => pressed.Contains(KeyCode.Mouse0 + button);
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float value) ? value : 0f;
         public static bool anyKey => held.Count > 0;
-        public static bool anyKeyDown => pressed.Count > 0;
     }
 
     public static class Random
@@ -581,7 +575,6 @@ namespace UnityEngine
 
         public static int Range(int minInclusive, int maxExclusive) => minInclusive >= maxExclusive ? minInclusive : generator.Next(minInclusive, maxExclusive);
         public static float Range(float minInclusive, float maxInclusive) => minInclusive + (float)generator.NextDouble() * (maxInclusive - minInclusive);
-        public static float value => (float)generator.NextDouble();
 
         public static Quaternion rotation
         {

@@ -73,7 +73,6 @@ namespace UnityEngine
         public MainModule main => new MainModule(this);
         public EmissionModule emission => new EmissionModule(this);
         public bool isPlaying => playing;
-        public bool isPaused => paused;
         public bool isStopped => !playing && !paused;
 
         public void Play()
@@ -307,7 +306,6 @@ namespace UnityEngine
 
         public int positionCount { get => points.Length; set => Array.Resize(ref points, value); }
         public void SetPosition(int index, Vector3 position) => points[index] = position;
-        public Vector3 GetPosition(int index) => points[index];
     }
 
     public class SpriteRenderer : Renderer

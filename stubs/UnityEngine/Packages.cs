@@ -1,4 +1,4 @@
-// Stand-in for the Unity packages the scripts use: UnityEvent, uGUI's Button and Image, TextMeshPro's
+// Stand-in for the Unity packages the scripts use: UnityEvent, uGUI's Button, TextMeshPro's
 // text and dropdown, the render pipeline's Volume, and SceneManager, which records the scene asked for.
 using System.Collections.Generic;
 using UnityEngine;
@@ -13,7 +13,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
 
         public void Invoke()
         {
@@ -32,11 +31,6 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
 
         public class ButtonClickedEvent : UnityEvent { }
-    }
-
-    public class Image : Behaviour
-    {
-        public Color color = Color.white;
     }
 }
 
