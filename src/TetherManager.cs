@@ -19,7 +19,7 @@ public class TetherManager : MonoBehaviour
     private FindTetherTarget TargetFinder;
     private MixedTetherInstantiator MixedInstantiator;
     private SpringTetherInstantiator SpringInstantiator;
-    private TetherRenderer Renderer;
+    private TetherRenderer Drawer;
     private TetherSnappingObject SnappingTarget;
 
     void Awake()
@@ -36,7 +36,7 @@ public class TetherManager : MonoBehaviour
         TargetFinder = GetComponent<FindTetherTarget>();
         MixedInstantiator = GetComponent<MixedTetherInstantiator>();
         SpringInstantiator = GetComponent<SpringTetherInstantiator>();
-        Renderer = GetComponent<TetherRenderer>();
+        Drawer = GetComponent<TetherRenderer>();
     }
 
     void Update()
@@ -109,7 +109,7 @@ public class TetherManager : MonoBehaviour
 
         AttachedObject = target;
         IsAttached = true;
-        Renderer.SetTarget(target.transform);
+        Drawer.SetTarget(target.transform);
         onTetherChange?.Invoke();
     }
 
@@ -129,7 +129,7 @@ public class TetherManager : MonoBehaviour
             SpringInstantiator.DestroyTether(ref Sections);
         }
 
-        Renderer.DontRender();
+        Drawer.DontRender();
         AttachedObject = null;
         IsAttached = false;
         onTetherChange?.Invoke();

@@ -72,6 +72,10 @@ namespace UnityEngine
             List<T> found = new List<T>();
             foreach (GameObject go in Engine.SceneObjects())
             {
+                if (!go.activeInHierarchy)
+                {
+                    continue;
+                }
                 if (go is T t)
                 {
                     found.Add(t);
@@ -238,7 +242,7 @@ namespace UnityEngine
             List<GameObject> found = new List<GameObject>();
             foreach (GameObject go in Engine.SceneObjects())
             {
-                if (go.tag == tag)
+                if (go.tag == tag && go.activeInHierarchy)
                 {
                     found.Add(go);
                 }
