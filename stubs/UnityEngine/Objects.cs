@@ -264,9 +264,7 @@ namespace UnityEngine
 
         public bool CompareTag(string tagName) => owner.CompareTag(tagName);
         public T GetComponent<T>() => owner.GetComponent<T>();
-        public T[] GetComponents<T>() => owner.GetComponents<T>();
         public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
-        public void SendMessage(string methodName, object value = null) => owner.SendMessage(methodName, value);
 
         internal virtual void Activate() { }
         internal virtual void Deactivate() { }
@@ -415,8 +413,6 @@ namespace UnityEngine
         public Transform parent { get => parentField; set => SetParent(value, true); }
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-
-        public void SetParent(Transform newParent) => SetParent(newParent, true);
 
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
