@@ -9,12 +9,13 @@ public class CameraDistortionFollow : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // The starting rotation is stored but never read.
         defaultRot = transform.rotation.eulerAngles;
     }
 
     // Update is called once per frame
     void Update()
     {
+        transform.position = cam.transform.position + cam.transform.rotation * distance;
+        transform.rotation = cam.transform.rotation * Quaternion.Euler(defaultRot);
     }
 }

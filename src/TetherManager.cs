@@ -21,6 +21,7 @@ public class TetherManager : MonoBehaviour
     private SpringTetherInstantiator SpringInstantiator;
     private TetherRenderer Drawer;
     private TetherSnappingObject SnappingTarget;
+    private bool ClickDown;
 
     void Awake()
     {
@@ -45,9 +46,18 @@ public class TetherManager : MonoBehaviour
         {
             HighlightTarget();
         }
+    }
 
-        if (Input.GetMouseButtonDown(0))
+    void FixedUpdate()
+    {
+        if (!Input.GetMouseButton(0) && ClickDown)
         {
+            ClickDown = false;
+        }
+
+        if (Input.GetMouseButton(0) && ClickDown == false)
+        {
+            ClickDown = true;
             if (IsAttached)
             {
                 Detatch();

@@ -104,10 +104,13 @@ public class MediaTests : SceneTest
         options.SetActive(false);
         controls.SetActive(false);
 
+        p.SphereBounce.transform.position = new Vector3(0, 0.5f, 4);
         Press(KeyCode.Escape);
         Assert.True(escapeMenu.activeSelf);
         Assert.Equal(0f, Time.timeScale);
         Assert.True(Cursor.visible);
+        Click(0);
+        Assert.False(TetherManager.Instance.IsAttached);
 
         escapeMenu.SetActive(false);
         options.SetActive(true);
@@ -120,8 +123,11 @@ public class MediaTests : SceneTest
         Assert.False(escapeMenu.activeSelf);
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+        Press(KeyCode.Mouse0, 0.08f);
+        Assert.Same(p.SphereBounce, TetherManager.Instance.AttachedObject);
 
         escape.ReturnToMenu();
+        Engine.Frame();
         Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
     }
 
@@ -132,7 +138,8 @@ public class MediaTests : SceneTest
         GameObject screens = p.Make("Screens", Vector3.zero);
         ScreenManager screenManager = screens.AddComponent<ScreenManager>();
         screenManager.Screens = new[] { p.Make("Menu", Vector3.zero), p.Make("Game", Vector3.zero), p.Make("Pause", Vector3.zero) };
-        p.Make("Title", Vector3.zero).AddComponent<TitleManager>();
+        GameObject title = p.Make("Title", Vector3.zero);
+        title.AddComponent<TitleManager>();
         p.ActivateAll();
         Engine.Frame();
         Assert.True(screenManager.Screens[0].activeSelf);
@@ -150,8 +157,9 @@ public class MediaTests : SceneTest
         Assert.False(screenManager.Screens[2].activeSelf);
 
         Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
-        Press(KeyCode.Return);
+        Press(KeyCode.Return, 0.06f);
         Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
+        Assert.True(title == null);
     }
 
     [Fact]
@@ -222,7 +230,12 @@ public class MediaTests : SceneTest
         GameObject camera2D = p.Make("Camera2D", new Vector3(0, 0, -10));
         CameraFollow2 follow = camera2D.AddComponent<CameraFollow2>();
         follow.PlayerRef = p.Make("Target", new Vector3(10, 0, 0));
-        camera2D.AddComponent<CameraDistortionFollow>();
+        GameObject view = p.Make("Main Camera", Vector3.zero);
+        GameObject plane = p.Make("DistortionPlane", Vector3.zero);
+        plane.transform.rotation = Quaternion.Euler(90, 0, 0);
+        CameraDistortionFollow distortion = plane.AddComponent<CameraDistortionFollow>();
+        distortion.cam = view.AddComponent<Camera>();
+        distortion.distance = new Vector3(0, 0, 3);
         p.ActivateAll();
 
         Engine.Run(0.08f);
@@ -235,6 +248,13 @@ public class MediaTests : SceneTest
         Engine.Run(0.38f);
         Assert.Equal(5f, camera2D.transform.position.x, 2);
         Assert.Equal(-10f, camera2D.transform.position.z);
+
+        view.transform.position = new Vector3(-4, 8, -10);
+        view.transform.rotation = Quaternion.Euler(0, 90, 0);
+        Engine.Frame();
+        Assert.Equal(-1f, plane.transform.position.x, 3);
+        Assert.Equal(-10f, plane.transform.position.z, 3);
+        Assert.Equal(0f, Vector3.Angle(Vector3.right, plane.transform.up), 1);
     }
 
     [Fact]

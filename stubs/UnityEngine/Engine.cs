@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     /// <summary>
     /// The part of the engine a host plays: it starts a fresh world, makes prefab templates and ticks
-    /// frames (Start, FixedUpdate steps, Update, invokes, coroutines, end-of-frame destroys).
+    /// frames (Start, FixedUpdate steps, Update, invokes, coroutines, end-of-frame destroys and scene loads).
     /// </summary>
     public static class Engine
     {
@@ -107,6 +107,16 @@ namespace UnityEngine
             }
             Input.EndFrame();
             ProcessDestroys();
+            if (SceneManagement.SceneManager.Switch())
+            {
+                foreach (GameObject go in SceneObjects())
+                {
+                    if (go.transform.parent == null)
+                    {
+                        DestroyNow(go);
+                    }
+                }
+            }
         }
 
         internal static void Register(GameObject go) => objects.Add(go);

@@ -1,5 +1,5 @@
 // Stand-in for the Unity packages the scripts use: UnityEvent, uGUI's Button, TextMeshPro's
-// text and dropdown, the render pipeline's Volume, and SceneManager, which records the scene asked for.
+// text and dropdown, the render pipeline's Volume, and SceneManager, which switches to the scene asked for at the end of the frame.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
@@ -44,10 +44,29 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         static int activeIndex;
+        static int requestedIndex = -1;
 
-        internal static void Reset() => activeIndex = 0;
+        internal static void Reset()
+        {
+            activeIndex = 0;
+            requestedIndex = -1;
+        }
 
-        public static void LoadScene(int sceneBuildIndex) => activeIndex = sceneBuildIndex;
+        public static void LoadScene(int sceneBuildIndex) => requestedIndex = sceneBuildIndex;
+
+        /// <summary>
+        /// At the end of the frame the requested scene becomes the active one; true when it did.
+        /// </summary>
+        internal static bool Switch()
+        {
+            if (requestedIndex < 0)
+            {
+                return false;
+            }
+            activeIndex = requestedIndex;
+            requestedIndex = -1;
+            return true;
+        }
         public static Scene GetActiveScene() => new Scene { buildIndex = activeIndex };
     }
 }
