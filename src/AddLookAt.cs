@@ -13,6 +13,11 @@ public class AddLookAt : MonoBehaviour
         LookAtTrigger.triggerLookAt += Add;
     }
 
+    void OnDestroy()
+    {
+        LookAtTrigger.triggerLookAt -= Add;
+    }
+
     void Add()
     {
         if(thisLookAt != null)

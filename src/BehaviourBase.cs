@@ -39,11 +39,11 @@ public class BehaviourBase : MonoBehaviour
     {
         if (TetherManager == null)
         {
-            TetherManager = FindObjectOfType<TetherManager>().GetComponent<TetherManager>();
+            TetherManager = FindObjectOfType<TetherManager>();
         }
         if(playerRb == null)
         {
-            playerRb = GameObject.Find("Player").GetComponent<Rigidbody>();
+            playerRb = GameObject.FindGameObjectWithTag("Player").GetComponent<Rigidbody>();
         }
     }
 

@@ -38,14 +38,20 @@ public class BurrowEffect : MonoBehaviour
         defaultScale = playerJointPrefab.transform.localScale;
         defaultRotation = playerJointPrefab.transform.rotation;
 
-        playerRb = GameObject.Find("Player").GetComponent<Rigidbody>();
+        playerRb = GameObject.FindGameObjectWithTag("Player").GetComponent<Rigidbody>();
         parent = GameObject.Find("Player/Model");
 
-        // Static actions are never unsubscribed, so a destroyed instance would stay subscribed.
+        // Static actions outlive the scene, so OnDestroy unsubscribes again.
         playBurrow += Burrow;
         playUnBurrow += UnBurrow;
 
         currentPrefab = PlayerJointlessPrefab;
+    }
+
+    void OnDestroy()
+    {
+        playBurrow -= Burrow;
+        playUnBurrow -= UnBurrow;
     }
 
     #region Burrow

@@ -38,7 +38,7 @@ public class BurrowStation : MonoBehaviour
         if(LevelCamera.activeInHierarchy && Input.GetKey(KeyCode.Space) && TargetCheckPoint != null)
         {
             // Respawn player at checkPoint
-            GameObject Player = GameObject.Find("Player");
+            GameObject Player = GameObject.FindGameObjectWithTag("Player");
             Player.GetComponent<PlayerJump>().DontJump();
             // The target is registered first so Respawn moves the player there and not to the last
             // visited checkpoint.

@@ -11,6 +11,7 @@ public class CheckPoint : MonoBehaviour
     private bool Active; //whether the checkpoint has been unlocked or not
     public bool Occupied; //whether the player is standing in the circle
     public bool IgnoreInput;
+    private bool TDown; //whether T was held at the last physics step
     /// <summary>
     /// Adds list of game objects that are to be respawned upon ResetSpheres()
     /// </summary>
@@ -112,11 +113,13 @@ public class CheckPoint : MonoBehaviour
             
        
         // IgnoreInput stops the T press that just respawned the player here from also resetting
-        // the spheres in the same step.
-        if (!IgnoreInput && Occupied && Input.GetKeyDown(KeyCode.T))
+        // the spheres in the same step. T is read as held, since a physics step can miss the
+        // frame of the key-down, and TDown lets a press count once.
+        if (!IgnoreInput && Occupied && Input.GetKey(KeyCode.T) && !TDown)
         {
             RespawnSpheres(); //respawns the objects within the registered sphere's list.
         }
+        TDown = Input.GetKey(KeyCode.T);
 
         // Cleared after one stay call, so it only suppresses a single frame.
         if (IgnoreInput)

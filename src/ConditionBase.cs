@@ -21,7 +21,7 @@ public class ConditionBase : MonoBehaviour
     {
         if (TetherManager == null)
         {
-            TetherManager = FindObjectOfType<TetherManager>().GetComponent<TetherManager>();
+            TetherManager = FindObjectOfType<TetherManager>();
         }
     }
 }

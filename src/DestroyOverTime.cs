@@ -21,6 +21,11 @@ public class DestroyOverTime : MonoBehaviour
         DestructibleObj.onDestruct += toDestroy;
     }
 
+    void OnDestroy()
+    {
+        DestructibleObj.onDestruct -= toDestroy;
+    }
+
     // Update is called once per frame
     void Update()
     {

@@ -65,7 +65,7 @@ public class FindTetherTarget : MonoBehaviour
         //Reversing it so a lower camera gives a higher value
         float remapValue = CameraMaxY - (TargetCameraY - CameraMinY);
         //Gets the angle at where the camera is looking from the ball and normalizes it
-        float y = Mathf.Tan(Remap(remapValue, CameraMinY, CameraMaxY, -45f, 89f) * Mathf.Deg2Rad) * CameraDirection.magnitude;
+        float y = Mathf.Tan(Mathf.Clamp(Remap(remapValue, CameraMinY, CameraMaxY, -45f, 89f), -45f, 89f) * Mathf.Deg2Rad) * CameraDirection.magnitude;
         // A camera low above the ball gives a high remap value and so tilts the aim upward. The
         // 89-degree cap keeps Tan finite.
         CameraDirection.y = y;

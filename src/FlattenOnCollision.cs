@@ -35,7 +35,7 @@ public class FlattenOnCollision : MonoBehaviour
 
     void Start()
     {
-        playerRb = GameObject.Find("Player").GetComponent<Rigidbody>();
+        playerRb = GameObject.FindGameObjectWithTag("Player").GetComponent<Rigidbody>();
         parent = playerRb.gameObject.transform.Find("Model").gameObject;
         tetherManager = TetherManager.Instance;
         

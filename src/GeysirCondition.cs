@@ -37,7 +37,7 @@ public class GeysirCondition : ConditionBase
     void CheckGeysir()
     {
         // The timer only runs while this sphere is the attached object.
-        if (TetherManager.AttachedObject == gameObject)
+        if (TetherManager != null && TetherManager.AttachedObject == gameObject)
         {
             if (!inGeysir)
             {

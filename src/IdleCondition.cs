@@ -36,7 +36,7 @@ public class IdleCondition : ConditionBase
     }
     void CheckIdle()
     {
-        if (TetherManager.AttachedObject == gameObject)
+        if (TetherManager != null && TetherManager.AttachedObject == gameObject)
         {
             if (!Player.isMoving)
             {

@@ -12,7 +12,7 @@ public class LookAt : MonoBehaviour
         {
             // The fallback needs an object named exactly "Player", or every later distance check
             // throws.
-            LookAtObj = GameObject.Find("Player");
+            LookAtObj = GameObject.FindGameObjectWithTag("Player");
         }
     }
 

@@ -64,10 +64,10 @@ public class PlayerDash : MonoBehaviour
         }
         if (Dashing == true)
         {
-            if(GroundedCheck.Grounded)
+            if(GroundedCheck.Grounded && DashTimer == 0f)
             {
-                // The full MaxDashForce velocity change is added on every grounded physics step
-                // for the whole dash; the airborne part adds nothing.
+                // The MaxDashForce velocity change is added once, on the dash's first step, and
+                // only on the ground.
                 MyRigidbody.AddForce(transform.forward * MaxDashForce, ForceMode.VelocityChange);
             }
             

@@ -38,7 +38,7 @@ public class PlayerKick : MonoBehaviour
             {
                 audioManager.stopAudio(chargeSFX, 0.1f, 0);
             }
-            if (!chargeSFX.isPlaying)
+            if (!chargeSFX.isPlaying && KickForce < MaxKickForce)
             {
                 audioManager.playAudio(chargeSFX, AudioManager.SFX.Player_Charge, 0);
             }

@@ -28,7 +28,7 @@ public class PlayerKnockback : MonoBehaviour
     #region setup
     private void Start()
     {
-        playerRb = GameObject.Find("Player").GetComponent<Rigidbody>();
+        playerRb = GameObject.FindGameObjectWithTag("Player").GetComponent<Rigidbody>();
         eyes = GameObject.Find("eyes.001");
         audioManager = FindObjectOfType<AudioManager>().GetComponent<AudioManager>();
 

@@ -40,6 +40,12 @@ public class PlayerVoiceManager : MonoBehaviour
         Goal.onGoalReached += PlaySuccessVoice;
     }
 
+    void OnDestroy()
+    {
+        FlattenOnCollision.onFlatten -= PlayRandomCollisionSFX;
+        Goal.onGoalReached -= PlaySuccessVoice;
+    }
+
     void Update()
     {
         RandomLevelSFX();

@@ -26,10 +26,15 @@ public class ProgressManager : MonoBehaviour
         // same one.
         audioManager = FindObjectOfType<AudioManager>().GetComponent<AudioManager>();
 
-        // Both handlers are static-event subscribers and are never removed, so a reloaded scene
-        // keeps stale handlers.
+        // Both handlers are static-event subscribers, so they are removed again in OnDestroy.
         Goal.onGoalReached += StartDestruction;
         Goal.onGoalReached += UpdateProgressText;
+    }
+
+    void OnDestroy()
+    {
+        Goal.onGoalReached -= StartDestruction;
+        Goal.onGoalReached -= UpdateProgressText;
     }
 
     void UpdateProgressText()
@@ -44,8 +49,8 @@ public class ProgressManager : MonoBehaviour
         {
             // Obstacles sink from the end of the list backwards, one per goal.
             GameObject obj = ProgressObstacles[ProgressObstacles.Count - 1];
-            // The obstacle stays in the list until sinking ends, so two goals close together can
-            // pick the same obstacle.
+            // Taken out of the list at once, so a second goal during the sinking picks the next one.
+            ProgressObstacles.Remove(obj);
             StartCoroutine("Destruction", obj);
 
         }

@@ -56,7 +56,7 @@ public class PullBehaviour : BehaviourBase
     {
         float strength;
         bool foundTetherManager = false;
-        if (TetherManager.AttachedObject == gameObject)
+        if (TetherManager != null && TetherManager.AttachedObject == gameObject)
         {
             if (TetherManager.IsAttached)
             {
@@ -82,8 +82,8 @@ public class PullBehaviour : BehaviourBase
 
     private void OnTriggerEnter(Collider other)
     {
-        // A tornado re-rolls the target. This index is out of range if no targets were found.
-        if (other.gameObject.name.Contains("Tornado"))
+        // A tornado re-rolls the target, when there are targets to choose from.
+        if (other.gameObject.name.Contains("Tornado") && targets.Count != 0)
         {
             currentTarget = targets[Random.Range(0, targets.Count)];
         }

@@ -16,6 +16,7 @@ public class ResetSphereBehaviour : MonoBehaviour
 
     public float cooldownInterval;
     float timer;
+    float lastStayTime = -1f;
 
     //Sets the amount the sphere decreases its behaviour when it enters this trigger zone
     public float decreaseStrengthAmount;
@@ -24,8 +25,6 @@ public class ResetSphereBehaviour : MonoBehaviour
         //get behaviour component to make sure only sphereobjects can enter
         if (other.GetComponent<BehaviourBase>() != null)
         {
-            // collidedBehaviour keeps its last value, so a non-sphere collider re-adds the
-            // previous sphere, or null if there is none yet.
             collidedBehaviour = other.GetComponent<BehaviourBase>();
 
             //Mark the sphere as being in the reset pool
@@ -33,8 +32,8 @@ public class ResetSphereBehaviour : MonoBehaviour
         }
 
 
-        //don't add the sphere to the list if it already exists
-        if (collidedSpheres.Contains(collidedBehaviour))
+        //don't add the sphere to the list if it already exists, nor anything that is no sphere
+        if (other.GetComponent<BehaviourBase>() == null || collidedSpheres.Contains(collidedBehaviour))
         {
             return;
         }
@@ -48,8 +47,12 @@ public class ResetSphereBehaviour : MonoBehaviour
     //reset the sphere for as long as it stays in the trigger
     private void OnTriggerStay(Collider other)
     {
-        // One shared timer is advanced by every collider staying inside, so several colliders
-        // shorten the effective cooldown.
+        // The shared timer advances once per physics step, however many colliders stay inside.
+        if (lastStayTime == Time.time)
+        {
+            return;
+        }
+        lastStayTime = Time.time;
         timer += Time.deltaTime;
         if (timer > cooldownInterval)
         {
@@ -59,12 +62,16 @@ public class ResetSphereBehaviour : MonoBehaviour
     }
 
     /// <summary>
-    /// Any collider leaving the zone releases every tracked sphere, not just the one that exited.
+    /// Releases the sphere that left, and drops spheres that were destroyed meanwhile.
     /// </summary>
     private void OnTriggerExit(Collider other)
     {
         foreach (var sphereObj in collidedSpheres)
         {
+            if (sphereObj != null && sphereObj.gameObject != other.gameObject)
+            {
+                continue;
+            }
             if (sphereObj != null)
             {
 

@@ -41,10 +41,15 @@ public class RespawnManager : MonoBehaviour
 
     private void Start()
     {
-        Player = GameObject.Find("Player");
+        Player = GameObject.FindGameObjectWithTag("Player");
         // Add throws if the player was already registered before this Start ran.
         RespawnTargets.Add(Player, StartCheckPoint);
         BurrowEffect.endBurrow += RespawnPlayer;
+    }
+
+    void OnDestroy()
+    {
+        BurrowEffect.endBurrow -= RespawnPlayer;
     }
 
     private void FixedUpdate()

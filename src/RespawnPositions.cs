@@ -18,11 +18,12 @@ public class RespawnPositions : MonoBehaviour
         //for each empty pray in the heirachy, add it into the respawn positions list
         foreach (Transform position in transform)
         {
-            // A child named "Player" reserves its slot for the player.
+            // A child named "Player" reserves its slot for the player, which is found by its tag so
+            // that the marker itself is not taken for it.
             if (position.name == "Player")    // having an object called player lets you spawn in the player as well
             {
                 // Two children at the same position make Add throw.
-                SpawnPoints.Add(position.transform.position, GameObject.Find("Player"));
+                SpawnPoints.Add(position.transform.position, GameObject.FindGameObjectWithTag("Player"));
             }
             else
             {
@@ -56,6 +57,7 @@ public class RespawnPositions : MonoBehaviour
                 Material TransparentMat = new Material(TransparentMaterialPrefab);
                 TransparentMat.color = new Color(HaloSphereMat.color.r, HaloSphereMat.color.g, HaloSphereMat.color.b, 0.3f);
                 HaloSphere.GetComponent<MeshRenderer>().material = TransparentMat;
+                Destroy(HaloSphereMat);
                 HaloSpheres.Add(obj, HaloSphere);
                 return;
             }
@@ -87,14 +89,13 @@ public class RespawnPositions : MonoBehaviour
     {
         if (SpawnPoints.ContainsValue(obj))
         {
-            // The slot key is read from the halo, which was created at the slot position.
             GameObject haloSphere = HaloSpheres[obj];
-            Vector3 spawnPoint = haloSphere.transform.position;
+            Vector3 spawnPoint = GetRespawnPosition(obj);
             HaloSpheres.Remove(obj);
+            Destroy(haloSphere.GetComponent<MeshRenderer>().sharedMaterial);
             Destroy(haloSphere);
-            // The slot is deleted, not freed, so the checkpoint can hold one fewer sphere
-            // afterwards.
-            SpawnPoints.Remove(spawnPoint);
+            // The slot is freed for the next sphere.
+            SpawnPoints[spawnPoint] = null;
         }
     }
 }

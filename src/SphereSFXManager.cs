@@ -26,7 +26,7 @@ public class SphereSFXManager : MonoBehaviour
         //getting reference and subscribing to all script events
         audioManager = FindObjectOfType<AudioManager>().GetComponent<AudioManager>();
         thisRb = GetComponent<Rigidbody>();
-        Player = GameObject.Find("Player");
+        Player = GameObject.FindGameObjectWithTag("Player");
         playerKnockback = Player.GetComponent<PlayerKnockback>();
         playerKick = Player.GetComponent<PlayerKick>();
         playerKick.onKickHit += PlayKickHit;

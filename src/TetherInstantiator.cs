@@ -55,11 +55,11 @@ public class TetherInstantiator : MonoBehaviour
 
 			Sections[IntersectionCount - 1].GetComponent<SpringJoint>().connectedBody = targetObject.GetComponent<Rigidbody>();
 
-			// The sections are re-spaced along the restored target distance, since the target is
+			// The sections are re-spaced along the stored target distance, since the target is
 			// still at rest length at this point.
 			for (int i = 0; i < IntersectionCount; i++)
 			{
-				Vector3 relativePos = targetObject.transform.position - Player.transform.position;
+				Vector3 relativePos = TargetContainer - Player.transform.position;
 				relativePos *= (i + 1f) / (IntersectionCount + 1f);
 				Sections[i].transform.position = Player.transform.position + relativePos;
 			}

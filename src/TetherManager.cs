@@ -33,7 +33,7 @@ public class TetherManager : MonoBehaviour
 
     void Start()
     {
-        Player = GameObject.Find("Player");
+        Player = GameObject.FindGameObjectWithTag("Player");
         TargetFinder = GetComponent<FindTetherTarget>();
         MixedInstantiator = GetComponent<MixedTetherInstantiator>();
         SpringInstantiator = GetComponent<SpringTetherInstantiator>();

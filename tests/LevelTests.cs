@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class LevelTests : SceneTest
@@ -46,15 +47,28 @@ public class LevelTests : SceneTest
         Assert.Equal(new Vector3(-2, 0.5f, 52), p.SphereStatic.transform.position);
         Assert.Equal(Vector3.zero, p.SphereStatic.GetComponent<Rigidbody>().velocity);
         Assert.Equal(0f, p.SphereStatic.GetComponent<StaticBehaviour>().currentBehaviourStrength);
+
+        p.SphereStatic.transform.position = new Vector3(30, 0.5f, 30);
+        Playground.Trigger(pad, p.Player, "Stay");
+        Input.SetKey(KeyCode.T, true);
+        Engine.Frame(0.01f);
+        Playground.Trigger(pad, p.Player, "Stay");
+        Assert.Equal(new Vector3(-2, 0.5f, 52), p.SphereStatic.transform.position);
+        p.SphereStatic.transform.position = new Vector3(30, 0.5f, 30);
+        Playground.Trigger(pad, p.Player, "Stay");
+        Input.SetKey(KeyCode.T, false);
+        Assert.Equal(new Vector3(30, 0.5f, 30), p.SphereStatic.transform.position);
         Assert.False(RespawnManager.Instance.respawning);
     }
 
     [Fact]
-    public void ACheckPointWhoseSlotsRunOutPlacesNoFurtherSphere()
+    public void ACheckPointWhoseSlotsRunOutPlacesNoFurtherSphereUntilOneIsFreedAndItsPlayerMarkerHoldsThePlayer()
     {
+        Playground early = new Playground();
+        GameObject pad = early.MakeCheckPoint("Pad", new Vector3(0, 0, 50), 1);
+        Playground.Child("Player", pad.transform.Find("Positions"));
         Playground p = Playground.Build();
-        GameObject pad = p.MakeCheckPoint("Pad", new Vector3(0, 0, 50), 1);
-        p.ActivateAll();
+        early.ActivateAll();
         Engine.Frame();
         CheckPoint checkPoint = pad.GetComponent<CheckPoint>();
         checkPoint.Activate();
@@ -66,11 +80,13 @@ public class LevelTests : SceneTest
         RespawnPositions positions = pad.GetComponentInChildren<RespawnPositions>();
         Assert.Equal(new Vector3(-2, 0.5f, 52), positions.GetRespawnPosition(p.SphereStatic));
         Assert.Equal(Vector3.zero, positions.GetRespawnPosition(p.SphereBounce));
+        Assert.Equal(new Vector3(0, 0, 50), positions.GetRespawnPosition(p.Player));
 
         checkPoint.RemoveSphere(p.SphereStatic);
         checkPoint.RegisterSphere(p.SpherePull);
         Engine.Frame();
-        Assert.Equal(0, Halos(pad));
+        Assert.Equal(1, Halos(pad));
+        Assert.Equal(new Vector3(-2, 0.5f, 52), positions.GetRespawnPosition(p.SpherePull));
     }
 
     [Fact]
@@ -190,6 +206,9 @@ public class LevelTests : SceneTest
     public void ASphereInTheGoalIsReleasedCountedOnceCheeredAndTheLastObstacleSinksAway()
     {
         Playground p = Playground.Build();
+        GameObject second = p.Make("Obstacle2", new Vector3(4, 2, 40));
+        p.Progress.GetComponent<ProgressManager>().ProgressObstacles.Insert(0, second);
+        p.ActivateAll();
         Goal goal = p.Goal.GetComponent<Goal>();
         TetherTo(p.SphereBounce);
         RespawnManager.Instance.RegisterCheckpoint(p.StartCheckPoint.GetComponent<CheckPoint>(), p.SphereBounce);
@@ -205,12 +224,37 @@ public class LevelTests : SceneTest
 
         RespawnManager.Instance.Respawn(p.SphereBounce);
         Assert.Equal(new Vector3(0, 0.5f, 12), p.SphereBounce.transform.position);
+        Playground.Trigger(p.Goal, p.SphereStatic);
+        Assert.Equal("3/4", p.ProgressText.text);
 
         Engine.Run(0.6f);
         Assert.True(Get<AudioSource>(p.Progress.GetComponent<ProgressManager>(), "RockSFX").isPlaying);
         Assert.True(p.Obstacle.transform.position.y < 2f);
         Engine.Run(1.2f);
         Assert.True(p.Obstacle == null);
+        Assert.True(second == null);
         Assert.False(goal.confettiParticle.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void AReloadedSceneCountsItsGoalsAndRespawnsWithNoneOfTheOldScenesListeners()
+    {
+        Playground old = Playground.Build();
+        SceneManager.LoadScene(0);
+        Engine.Frame();
+        Assert.True(old.Player == null);
+        Playground p = Playground.Build();
+
+        p.SphereBounce.transform.position = p.Goal.transform.position;
+        Playground.Trigger(p.Goal, p.SphereBounce);
+        Assert.Equal("2/4", p.ProgressText.text);
+        Engine.Run(2f);
+        Assert.True(p.Obstacle == null);
+
+        p.Player.transform.position = new Vector3(15, 0, 15);
+        Press(KeyCode.T, 0.3f);
+        Engine.Run(2f);
+        Assert.Equal(new Vector3(0, 0, -20), p.Player.transform.position);
+        Assert.False(RespawnManager.Instance.respawning);
     }
 }

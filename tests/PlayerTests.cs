@@ -75,6 +75,7 @@ public class PlayerTests : SceneTest
 
         Engine.Run(0.1f);
         Assert.False(dash.Dashing);
+        Assert.True(rb.velocity.z < 0.5f);
         Input.SetKey(KeyCode.LeftShift, false);
         Engine.Frame();
 

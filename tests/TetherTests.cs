@@ -65,16 +65,22 @@ public class TetherTests : SceneTest
         Assert.Same(chain.transform.GetChild(0).GetComponent<Rigidbody>(), first.connectedBody);
         Assert.Same(chain.transform.GetChild(1).GetComponent<Rigidbody>(), chain.transform.GetChild(0).GetComponent<SpringJoint>().connectedBody);
         Assert.Same(sphere.GetComponent<Rigidbody>(), chain.transform.GetChild(2).GetComponent<SpringJoint>().connectedBody);
-        Assert.Equal(new Vector3(0, 0, 1.5f), chain.transform.GetChild(0).position);
+        Assert.Equal(new Vector3(0, 0, 2.5f), chain.transform.GetChild(0).position);
         Assert.Equal(new Vector3(0, 0, 10), sphere.transform.position);
     }
 
     [Fact]
-    public void IdleWhileTetheredRaisesTheStrengthAndBouncesTheSphereWhichDrawsThePlayer()
+    public void IdleWhileTetheredRaisesTheStrengthAndBouncesTheSphereWhichDrawsThePlayerOnceATetherManagerIsFound()
     {
         Playground p = Playground.Build();
         BounceBehaviour bounce = p.SphereBounce.GetComponent<BounceBehaviour>();
         Assert.NotNull(p.SphereBounce.GetComponent<ExecuteBehaviour>());
+        Object.Destroy(p.Tether.GetComponent<TetherManager>());
+        Engine.Run(0.6f);
+        p.Tether.AddComponent<TetherManager>();
+        Engine.Frame();
+        Assert.Same(TetherManager.Instance, p.SphereBounce.GetComponent<IdleCondition>().TetherManager);
+        Assert.Same(TetherManager.Instance, p.SpherePull.GetComponent<PullBehaviour>().TetherManager);
         TetherTo(p.SphereBounce);
 
         Engine.Run(1.1f);
@@ -148,5 +154,19 @@ public class TetherTests : SceneTest
         Assert.False(drag.inResetPool);
         Engine.Run(0.2f);
         Assert.Equal(2f, rb.drag);
+
+        Playground.Trigger(pool, p.SphereStatic);
+        BounceBehaviour bounce = p.SphereBounce.GetComponent<BounceBehaviour>();
+        Playground.Trigger(pool, p.SphereBounce);
+        Playground.Trigger(pool, p.SphereBounce, "Exit");
+        Playground.Trigger(pool, p.Player);
+        Assert.True(drag.inResetPool);
+        for (int i = 0; i < 7; i++)
+        {
+            Playground.Trigger(pool, p.SphereStatic, "Stay");
+            Playground.Trigger(pool, p.Player, "Stay");
+            Engine.Frame();
+        }
+        Assert.False(bounce.inResetPool);
     }
 }

@@ -27,10 +27,18 @@ namespace UnityEngine
         [NonSerialized] bool looping;
         [NonSerialized] float playingUntil = -1f;
 
-        public bool isPlaying => looping || Time.time < playingUntil;
+        public bool isPlaying
+        {
+            get
+            {
+                ThrowIfDestroyed();
+                return looping || Time.time < playingUntil;
+            }
+        }
 
         public void Play()
         {
+            ThrowIfDestroyed();
             if (clip == null)
             {
                 return;

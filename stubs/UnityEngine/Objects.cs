@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: objects, game objects, components, transforms and the MonoBehaviour
 // messages, coroutines and invokes, with Unity's lifetime rules (deferred Destroy, destroyed objects
-// equal to null, prefabs outside the scene).
+// equal to null and throwing MissingReferenceException when started or played, prefabs outside the
+// scene).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -46,6 +47,14 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => !IsNull(o);
 
         public override string ToString() => name + " (" + GetType().Name + ")";
+
+        internal void ThrowIfDestroyed()
+        {
+            if (destroyed)
+            {
+                throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.");
+            }
+        }
 
         public static void Destroy(Object obj) => Destroy(obj, 0f);
         public static void Destroy(Object obj, float t)
@@ -333,10 +342,15 @@ namespace UnityEngine
         internal override void OnEnabled() => Engine.Call(this, "OnEnable", null);
         internal override void OnDisabled() => Engine.Call(this, "OnDisable", null);
 
-        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            ThrowIfDestroyed();
+            return Engine.StartCoroutine(this, routine, null);
+        }
 
         public Coroutine StartCoroutine(string methodName, object value = null)
         {
+            ThrowIfDestroyed();
             MethodInfo method = Engine.FindMethod(GetType(), methodName, value != null);
             object[] args = method.GetParameters().Length == 1 ? new[] { value } : null;
             return Engine.StartCoroutine(this, (IEnumerator)method.Invoke(this, args), methodName);
@@ -347,6 +361,11 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(this, c => c == routine);
 
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
+    }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
     }
 
     public class YieldInstruction { }
