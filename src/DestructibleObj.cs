@@ -37,6 +37,7 @@ public class DestructibleObj : MonoBehaviour
 
     [SerializeField] ParticleSystem explodeParticle;
     ParticleSystem instance;
+    bool breaking;
     
     // Start is called before the first frame update
     void Start()
@@ -51,10 +52,15 @@ public class DestructibleObj : MonoBehaviour
 
     /// <summary>
     /// rb keeps the last rigidbody seen, so a later entrant without a Rigidbody is tested against
-    /// that earlier body's speed.
+    /// that earlier body's speed. While the object is breaking, nothing else can break it again.
     /// </summary>
     void OnTriggerEnter(Collider other)
     {
+        if (breaking)
+        {
+            return;
+        }
+
         if(other.gameObject.GetComponent<Rigidbody>())
         {
             rb = other.gameObject.GetComponent<Rigidbody>();
@@ -64,6 +70,7 @@ public class DestructibleObj : MonoBehaviour
         {
             if (rb.velocity.magnitude > minVelocityForDestruction)
             {
+                breaking = true;
                 instance = Instantiate(explodeParticle);
                 instance.transform.position = transform.position;
                 instance.Play();
@@ -127,6 +134,7 @@ public class DestructibleObj : MonoBehaviour
 
         // Scale is restored before deactivating so a respawned object starts at its normal size.
         transform.localScale = defaultScale;
+        breaking = false;
         gameObject.SetActive(false);
 		StopCoroutine("waitForDestroy");
     }

@@ -45,7 +45,10 @@ public class FlattenOnCollision : MonoBehaviour
 
     void OnTriggerEnter(Collider other)
     {
-        inCollider = true;
+        if (other.gameObject.name == "Player")
+        {
+            inCollider = true;
+        }
         if(other.gameObject.name == "Player" && playerIsFlat == false)
         {
             onFlatten.Invoke();
@@ -73,16 +76,23 @@ public class FlattenOnCollision : MonoBehaviour
 
     void OnTriggerExit(Collider other)
     {
-        inCollider = false;
+        if (other.gameObject.name == "Player")
+        {
+            inCollider = false;
+        }
     }
 
     /// <summary>
-    /// If the player is still inside the zone after the cooldown, the stretch never starts and the
-    /// player stays flat.
+    /// If the player is still inside the zone after the cooldown, the stretch waits until the
+    /// player has left.
     /// </summary>
     IEnumerator ReturnToNormal(GameObject obj)
     {
         yield return new WaitForSeconds(flattenCooldown);
+        while (inCollider)
+        {
+            yield return null;
+        }
 
         if (inCollider == false)
         {

@@ -60,8 +60,8 @@ public class PlayerKnockback : MonoBehaviour
             //get the knockback data
             KnockBackData knockbackData = collision.gameObject.GetComponent<KnockBackData>();
 
-            //if we want to use velocity but it doesent reach the min velocity
-            bool velocityCheck = collision.gameObject.GetComponent<Rigidbody>().velocity.magnitude >= minImpactVelocity;
+            //if we want to use velocity but it doesent reach the min velocity, or has none
+            bool velocityCheck = collision.gameObject.GetComponent<Rigidbody>() != null && collision.gameObject.GetComponent<Rigidbody>().velocity.magnitude >= minImpactVelocity;
             if (knockbackData.useVelocity == true && velocityCheck == false)
             {
                 return;

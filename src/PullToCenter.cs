@@ -11,6 +11,7 @@ public class PullToCenter : MonoBehaviour
     public float pullSpeed;
 
     List<Rigidbody> collidedRbs = new List<Rigidbody>();
+    float lastStayTime = -1f;
 
     void OnTriggerEnter(Collider other)
     {
@@ -28,8 +29,14 @@ public class PullToCenter : MonoBehaviour
 
     void OnTriggerStay(Collider other)
     {
-        // All tracked bodies are pulled on every stay callback of any collider, so with several
-        // colliders inside, each body is pulled more than once per step.
+        // All tracked bodies are pulled once per physics step, however many colliders stay inside;
+        // bodies destroyed inside the trigger are dropped.
+        if (lastStayTime == Time.time)
+        {
+            return;
+        }
+        lastStayTime = Time.time;
+        collidedRbs.RemoveAll(rb => rb == null);
         foreach(Rigidbody rb in collidedRbs)
         {
             Vector3 direction = transform.position - rb.position;

@@ -132,18 +132,21 @@ public class RotateBat : MonoBehaviour {
             temp.y == clampY || temp.y == -clampY ||
             temp.z == clampZ || temp.z == -clampZ)
         {
-            // wasClamped is cleared again at the end of every call, so the speed can flip on every
-            // frame that the angle sits on a limit.
+            // wasClamped is cleared only once the angle leaves the limit, so the speed flips once
+            // per arrival.
             if (reverseOnClamp && !wasClamped)
             {
                 rotationSpeed *= -1;
                 wasClamped = true;
             }
         }
+        else
+        {
+            wasClamped = false;
+        }
 
         //Changes the objects rotation with a lerp.
         transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(temp), 6);
-        wasClamped = false;
     }
 
     void ChangeAxis()

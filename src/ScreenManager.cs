@@ -30,14 +30,16 @@ public class ScreenManager : MonoBehaviour
             case "Menu":
                 Time.timeScale = 0f;
                 AudioListener.pause = true;
+                paused = false;
                 break;
             case "Game":
                 AudioListener.pause = false;
                 Time.timeScale = 1;
+                paused = false;
                 break;
             case "Pause":
                 // The paused flag toggles on every visit to the Pause screen, so the first visit
-                // pauses and the second resumes.
+                // pauses and the second resumes; Menu and Game clear it.
                 if (!paused)
                 {
                     AudioListener.pause = true;

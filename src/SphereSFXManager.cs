@@ -33,8 +33,7 @@ public class SphereSFXManager : MonoBehaviour
         playerKick.onKick += PlayKickMiss;
 
         tetherManager = FindObjectOfType<TetherManager>().GetComponent<TetherManager>();
-        // Every sphere receives every tether change, so the tethered flag toggles on each event
-        // whichever sphere was involved.
+        // Every sphere receives every tether change; TetherSFX acts only on a change to its own.
         tetherManager.onTetherChange += TetherSFX;
     }
 
@@ -45,6 +44,10 @@ public class SphereSFXManager : MonoBehaviour
 
     void TetherSFX()
     {
+        if (tethered == (tetherManager.AttachedObject == gameObject))
+        {
+            return;
+        }
         if (tethered == false) // not tethered yet, play tether sfx
         {
             audioManager.playAudio(SphereSFX, AudioManager.SFX.Kaktini_Tether_1, 1);

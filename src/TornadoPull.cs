@@ -13,8 +13,8 @@ public class TornadoPull : MonoBehaviour
     public static bool isRotating = false;
     private void OnTriggerEnter(Collider other)
     {
-        // Objects on a listed layer are skipped; the list is compared with the raw layer index.
-        if (validLayer.Contains(other.gameObject.layer))
+        // Objects on a layer whose bit is in one of the listed masks are skipped.
+        if (validLayer.Exists(layer => (layer.value & (1 << other.gameObject.layer)) > 0))
             return;
 
         Rigidbody rb = other.GetComponent<Rigidbody>();
@@ -26,7 +26,9 @@ public class TornadoPull : MonoBehaviour
         // positive and the throw always leans toward the positive axes.
         Vector3 throwDirection = this.transform.up + Random.rotation.eulerAngles.normalized;
         rb.AddForce(throwDirection * tornadoThrowSpeed, ForceMode.Impulse);
-        StartCoroutine("rotateAroundTornado", other.gameObject);
+        // Started without its name, so the StopCoroutine by name at the end of one spin leaves the
+        // others running.
+        StartCoroutine(rotateAroundTornado(other.gameObject));
     }
 
     private System.Collections.IEnumerator rotateAroundTornado(GameObject obj)
@@ -42,7 +44,7 @@ public class TornadoPull : MonoBehaviour
             {
                 t = afterThrowRotationDuration;
             }
-            obj.transform.Rotate(obj.transform.up * afterThrowRotationSpeed * Time.deltaTime, Space.Self);
+            obj.transform.Rotate(obj.transform.up * afterThrowRotationSpeed * Time.deltaTime, Space.World);
             yield return null;
         }
         isRotating = false;

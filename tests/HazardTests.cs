@@ -114,6 +114,13 @@ public class HazardTests : SceneTest
         Assert.False(FlattenOnCollision.playerIsFlat);
         Assert.Same(p.Player.GetComponent<Rigidbody>(), model.GetChild(0).GetChild(2).GetComponent<FixedJoint>().connectedBody);
         Assert.Equal(1f, model.GetChild(0).localScale.y, 3);
+
+        Playground.Trigger(press, p.Player);
+        Engine.Run(1.2f);
+        Assert.True(FlattenOnCollision.playerIsFlat);
+        Playground.Trigger(press, p.Player, "Exit");
+        Engine.Run(1.2f);
+        Assert.False(FlattenOnCollision.playerIsFlat);
     }
 
     [Fact]
@@ -148,6 +155,12 @@ public class HazardTests : SceneTest
         Engine.Run(0.4f);
         Assert.Equal(1f, GameObject.Find("eyes.001").transform.localScale.x, 3);
         Assert.False(knockback.impactParticle.isPlaying);
+
+        GameObject spikes = p.Make("Spikes", new Vector3(0, 1, 2));
+        spikes.AddComponent<KnockBackData>().addedForce = 20f;
+        p.ActivateAll();
+        Playground.Collide(p.Player, spikes, Vector3.zero);
+        Assert.Equal(new Vector3(0, 0, -20f * 2f / Mathf.Sqrt(5f)), rb.velocity);
     }
 
     [Fact]
@@ -168,10 +181,14 @@ public class HazardTests : SceneTest
         Assert.True(TornadoPull.isRotating);
         Engine.Run(0.2f);
         Assert.True(Quaternion.Angle(before, p.SpherePull.transform.rotation) > 10f);
+        Playground.Trigger(funnel, p.SphereBounce);
         Engine.Run(0.4f);
         Assert.False(TornadoPull.isRotating);
+        Quaternion later = p.SphereBounce.transform.rotation;
+        Engine.Frame();
+        Assert.True(Quaternion.Angle(later, p.SphereBounce.transform.rotation) > 1f);
 
-        tornado.validLayer.Add(Playground.SphereLayer);
+        tornado.validLayer.Add(1 << Playground.SphereLayer);
         p.SphereStatic.GetComponent<Rigidbody>().velocity = Vector3.zero;
         Playground.Trigger(funnel, p.SphereStatic);
         Assert.Equal(Vector3.zero, p.SphereStatic.GetComponent<Rigidbody>().velocity);

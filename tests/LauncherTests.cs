@@ -120,6 +120,13 @@ public class LauncherTests : SceneTest
         p.SpherePull.transform.position = new Vector3(2, 0.5f, 20);
 
         Playground.Trigger(center, p.SpherePull);
+        Playground.Trigger(center, p.SphereStatic);
+        Playground.Trigger(center, p.SpherePull, "Stay");
+        Playground.Trigger(center, p.SphereStatic, "Stay");
+        Assert.Equal(new Vector3(-0.12f, 0, 0), pulled.velocity);
+        Object.Destroy(p.SphereStatic);
+        Engine.Frame();
+        pulled.velocity = Vector3.zero;
         Playground.Trigger(center, p.SpherePull, "Stay");
         Assert.Equal(new Vector3(-0.12f, 0, 0), pulled.velocity);
         Playground.Trigger(center, p.SpherePull, "Exit");

@@ -155,6 +155,11 @@ public class MediaTests : SceneTest
         Assert.Equal(1f, Time.timeScale);
         Assert.True(screenManager.Screens[1].activeSelf);
         Assert.False(screenManager.Screens[2].activeSelf);
+        screenManager.ChangeScreen(2);
+        screenManager.ChangeScreen(1);
+        screenManager.ChangeScreen(2);
+        Assert.Equal(0f, Time.timeScale);
+        screenManager.ChangeScreen(1);
 
         Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
         Press(KeyCode.Return, 0.06f);

@@ -109,8 +109,10 @@ public class PropTests : SceneTest
         p.SphereBounce.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 10);
 
         Playground.Trigger(pinata, p.SphereBounce);
+        p.SphereStatic.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 10);
+        Playground.Trigger(pinata, p.SphereStatic);
         Assert.True(Get<AudioSource>(pinata.GetComponent<DestructibleObj>(), "bangFX").isPlaying);
-        Assert.NotNull(GameObject.Find("Explosion(Clone)"));
+        Assert.Single(System.Array.FindAll(Object.FindObjectsOfType<ParticleSystem>(), x => x.name == "Explosion(Clone)"));
         Engine.Run(0.1f);
         Assert.True(pinata.transform.localScale.x > 1f);
 
