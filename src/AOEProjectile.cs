@@ -26,7 +26,7 @@ public class AOEProjectile : AbstractProjectile
     public override void SetDirection(Vector2 newDirection){
         base.SetDirection(newDirection);
         // SignedAngle is used so the beam can turn either way; Vector2.Angle only gives 0 to 180.
-        transform.rotation = Quaternion.Euler(transform.rotation.x, transform.rotation.y, Vector2.SignedAngle(Vector2.up, newDirection));
+        transform.rotation = Quaternion.Euler(transform.rotation.eulerAngles.x, transform.rotation.eulerAngles.y, Vector2.SignedAngle(Vector2.up, newDirection));
 
     }
 

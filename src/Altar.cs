@@ -40,6 +40,7 @@ public class Altar : MonoBehaviour
         InsertCrystalTimer -= Time.deltaTime;
         if (InsertCrystalTimer <= 0)
         {
+            IsTimerActive = false;
             InsertAudioSource.PlayOneShot(DefeatAudio);
             UIManager.Instance.FinishGame(false);
         }

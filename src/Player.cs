@@ -264,7 +264,7 @@ public class Player : MonoBehaviour
             return false;
         }
 
-        return true;
+        return Boids.Count > 0;
     }
 
     public void PickupCrystal(GameObject crystalToPickup){

@@ -100,7 +100,7 @@ public class PlayerController : MonoBehaviour
                 }else if(NewVelocity.x < 0 && !isFacingLeft){
                     Flip();
                 }
-                else{
+                else if(NewVelocity.magnitude < 0.1f){
                     animations.SetBool("Walking", false);
                 }
             }
@@ -149,9 +149,9 @@ public class PlayerController : MonoBehaviour
             {
                 throw new System.Exception("SalveRate must be more than 0");
             }
-            // A long frame can fire several boids, and the leftover time carries over. With rate
-            // 0.05, a 0.12 s frame fires two and keeps 0.02.
-            while (SalveRateTimer >= SalveRate)
+            // A long frame can fire several boids, up to SalveAmount, and the leftover time carries
+            // over. With rate 0.05, a 0.12 s frame fires two and keeps 0.02.
+            while (SalveRateTimer >= SalveRate && SalveAmountCounter < SalveAmount)
             {
                 SalveRateTimer -= SalveRate;
 

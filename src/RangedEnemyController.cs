@@ -51,7 +51,7 @@ public class RangedEnemyController : AbstractEnemyController
     }
 
     private void ShootProjectile(Vector2 direction){
-        AbstractProjectile newProjectile = Instantiate(Projectile, transform.position, Quaternion.Euler(0, 0, Vector2.Angle(Vector2.up, direction))).GetComponent<AbstractProjectile>();
+        AbstractProjectile newProjectile = Instantiate(Projectile, transform.position, Quaternion.Euler(0, 0, Vector2.SignedAngle(Vector2.up, direction))).GetComponent<AbstractProjectile>();
         // Start is called here because Unity would only run it later. Without it the rigidbody
         // would still be unset when SetDirection runs.
         newProjectile.Start();

@@ -67,8 +67,8 @@ public class StartCutScene : MonoBehaviour
         isCutsceneOn = false;
         GameManager.PlayerRef.gameObject.GetComponent<PlayerController>().EnableMovement();
         camAim.SetBool("cutscene", false);
-        Destroy(FilmbalkenCanvas);
-        Destroy(Darkness);
+        Destroy(FilmbalkenCanvas.gameObject);
+        Destroy(Darkness.gameObject);
         // Destroying the trigger object ends Update, the trigger, and the pending invoke with it.
         Destroy(this.gameObject);
     }
