@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine: objects, game objects, components, transforms and the MonoBehaviour
 // messages, coroutines and invokes, with Unity's lifetime rules (deferred Destroy, destroyed objects
-// equal to null and throwing MissingReferenceException when started or played, prefabs outside the
-// scene).
+// equal to null and throwing MissingReferenceException when a script, sound or body is used, prefabs
+// outside the scene).
 using System;
 using System.Collections;
 using System.Collections.Generic;
